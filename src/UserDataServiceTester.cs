@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class UserDataServiceTester : MonoBehaviour
+{
+	[SerializeField]
+	private UserDataService userDataService;
+
+	void Start ()
+	{
+	}
+}
