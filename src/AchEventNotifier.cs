@@ -18,11 +18,9 @@ public class AchEventNotifier : AchEventSubject
     /// </summary>
     public void NotifyObservers()
     {
-        // Walks by index because an observer may remove itself during RefreshData; removal shifts
-        // the list, so the next entry can be skipped.
-        for (int i = 0; i < observers.Count; i++)
+        // Walks a copy because an observer may remove itself during RefreshData.
+        foreach (AchEventObserver observer in observers.ToArray())
         {
-            AchEventObserver observer = observers[i] as AchEventObserver;
             observer.RefreshData(eventType, eventTypeValue);
         }
     }

@@ -58,6 +58,7 @@ public abstract class TankController : MonoBehaviour
         engineAudio.Play();
 
         tank = _tank;
+        rotateSensitivity = tank.rotateSensitivity;
         name = tank.userName;
         bodyRigidBody.mass = tank.mass;
 
@@ -154,8 +155,8 @@ public abstract class TankController : MonoBehaviour
             tank.curBurstEnermyCountForSkill += 1.0f;
         }
 
-        // A kill within 3 seconds of the previous one extends the combo; a longer gap resets the
-        // count to 0, not to 1.
+        // A kill within 3 seconds of the previous one extends the combo; a longer gap starts a new
+        // combo at 1.
         TimeSpan burstDiffer = DateTime.Now - tank.comboCurTime;
         tank.comboCurTime = DateTime.Now;
         if(burstDiffer.TotalSeconds < 3.0)
@@ -164,7 +165,7 @@ public abstract class TankController : MonoBehaviour
         }
         else
         {
-            tank.comboHitCount = 0;
+            tank.comboHitCount = 1;
         }
     }
 
@@ -192,9 +193,9 @@ public abstract class TankController : MonoBehaviour
 
         bool isDead = false;
         {
-            // HP at exactly 0 does not count as dead. Outside single mode, a tank is reported as
-            // burst on every hit once HP is below 0, and its HP is not clamped.
-            if(tank.curHP < 0)
+            // Only the hit that takes HP from above 0 to 0 or below bursts the tank. Outside single
+            // mode its HP is not clamped.
+            if(_beforeHP > 0 && tank.curHP <= 0)
             {
                 isDead = true;
                 if(tank.gameType.Equals(GameType.Single)) // only single mode
@@ -293,10 +294,9 @@ public abstract class TankController : MonoBehaviour
             return;
         }
 
-        // Uses tank.rotateSensitivity, not the field set by SwitchMagnified, so the magnified
-        // sensitivity has no effect here.
-        turretRot *= Quaternion.Euler(0, deltaX * tank.rotateSensitivity, 0);
-        cannonRot *= Quaternion.Euler(-deltaY * tank.rotateSensitivity, 0, 0);
+        // Uses the sensitivity that SwitchMagnified sets.
+        turretRot *= Quaternion.Euler(0, deltaX * rotateSensitivity, 0);
+        cannonRot *= Quaternion.Euler(-deltaY * rotateSensitivity, 0, 0);
 
         cannonRot = ClampRotationAroundXAxis(cannonRot);
 

@@ -94,8 +94,7 @@ public class TankControllerMulti : TankController
 	public void FireSuperSkillMulti(int skillNum, Vector3 localPos, Quaternion localRot) {
 		tankTr.localPosition = localPos;
 		tankTr.localRotation = localRot;
-		// skillNum is received but the tank's own superSkill is fired.
-		FireSuperSkill(tank.superSkill);
+		FireSuperSkill((NameOfSuperSkill)skillNum);
 	}
 	
 	// 총에 맞았을 경우 쌓일 코드들

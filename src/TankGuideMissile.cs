@@ -106,7 +106,8 @@ public class TankGuideMissile : MonoBehaviour
 		}
 
         EffectManager.Instance.ShowEffect(NameOfParticle.GuidedMissileExplosion, tr.position, Quaternion.identity);
-        // This recycles without cancelling the Invoke or the coroutine started in Init.
+        // The pending Invoke from Init is cancelled so it cannot recycle the missile after reuse.
+        CancelInvoke("endThis");
         endThis();
     }
 

@@ -10,6 +10,7 @@ public class UserDataService : MonoBehaviour
     private List<Rank> localRankList;
     private List<Rank> globalRankList;
 
+    [SerializeField]
     private string base_url = "http://game-server.example:3000/ttw/";
 
     public void AddUserData(Action<bool> callBack)

@@ -56,9 +56,7 @@ public class UserListPanel : MonoBehaviour
         int _blueUserIdx = 0;
         for(int _playerIdx = 0; _playerIdx < players.Length; _playerIdx ++)
         {
-            // Reads PhotonNetwork.playerList by index, not the players argument, so the two must
-            // have the same order and length.
-            PhotonPlayer _player = PhotonNetwork.playerList[_playerIdx];
+            PhotonPlayer _player = players[_playerIdx];
             _userName = _player.name;
 		
             // Players with no name are skipped and take no row.

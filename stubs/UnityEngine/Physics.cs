@@ -121,7 +121,7 @@ namespace UnityEngine
                 body.velocity = body.velocity * (1 / (1 + body.drag * dt));
                 body.transform.position += body.velocity * dt;
                 var own = body.GetComponents<Collider>().FirstOrDefault(c => c.Live);
-                if (own == null) continue;
+                if (own == null || !body.useGravity) continue;
                 foreach (var ground in colliders.Where(c => c.GetComponent<Rigidbody>() == null && c.gameObject != body.gameObject))
                 {
                     Vector3 min = own.Min, max = own.Max, gmin = ground.Min, gmax = ground.Max;

@@ -84,7 +84,17 @@ namespace UnityEngine
         public Color color = Color.white;
         public Vector2 mainTextureOffset;
     }
-    public class MeshRenderer : Component { public Material material; }
+    public class MeshRenderer : Component
+    {
+        public Material sharedMaterial;
+        Material instance;
+        /// <summary>This renderer's own copy of the shared material, made on first use, as in Unity.</summary>
+        public Material material
+        {
+            get { if (instance == null && sharedMaterial != null) instance = (Material)sharedMaterial.ShallowCopy(); return instance; }
+            set { instance = value; }
+        }
+    }
 
     public static class Resources
     {
