@@ -26,7 +26,7 @@ namespace UnityEngine
         /// <summary>Destroys every object and forgets all pending work, as a fresh start.</summary>
         public static void Reset()
         {
-            foreach (var go in objects) go.destroyed = true;
+            foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); destroyQueue.Clear(); routines.Clear(); invokes.Clear(); later.Clear();
             Time.time = 0; frameCount = 0; loading = 0; onFrame = null;
             SceneManagement.SceneManager.pending = null;

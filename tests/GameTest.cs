@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Linq;
+using Example;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts from a fresh engine and its own PlayerPrefs file, with the host set up as the start does.</summary>
+public abstract class GameTest : IDisposable
+{
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
+        Engine.Reset();
+        PhotonNetwork.Disconnect();
+        typeof(AchEventListener).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        if (Host.serverUrl == null) Host.Setup();
+    }
+
+    public void Dispose() { Engine.Reset(); }
+
+    protected static void Frames(int count) { for (int i = 0; i < count; i++) Engine.Frame(); }
+    protected static void Seconds(float seconds) { Frames((int)Math.Ceiling(seconds * 30)); }
+
+    /// <summary>Runs frames until the condition holds (the game server answers on another thread).</summary>
+    protected static void Until(Func<bool> condition, float seconds = 5)
+    {
+        var end = DateTime.Now.AddSeconds(seconds);
+        while (!condition() && DateTime.Now < end) { Engine.Frame(); System.Threading.Thread.Sleep(5); }
+        Assert.True(condition(), "condition not reached");
+    }
+
+    protected static void Load(SceneName scene)
+    {
+        SceneManager.LoadSceneAsync(scene.ToString());
+        Frames(6);
+    }
+
+    /// <summary>The Multi scene as the waiting room leaves it: connected, game type Multi, seconds left in the cycle.</summary>
+    protected static void LoadMulti(int leftSec = 300)
+    {
+        PhotonNetwork.ConnectUsingSettings(CommonData.MULTI_CONNECT_VER);
+        CommonData.CUR_GAME_TYPE = GameType.Multi;
+        CommonData.MULTI_PLAY_LEFT_SEC = leftSec;
+        Load(SceneName.Multi);
+        Frames(2);
+    }
+
+    protected static T Find<T>(string name) where T : Component { return Program.Find<T>(name); }
+    protected static void Click(string name) { Find<Button>(name).onClick.Invoke(); Frames(1); }
+    protected static string TextOf(string name) { return Find<Text>(name).text; }
+}
