@@ -15,6 +15,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
+        Environment.SetEnvironmentVariable("PLAYGAMES_USER", Guid.NewGuid().ToString());
         Engine.Reset();
         PhotonNetwork.Disconnect();
         typeof(AchEventListener).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
@@ -38,6 +39,14 @@ public abstract class GameTest : IDisposable
     {
         SceneManager.LoadSceneAsync(scene.ToString());
         Frames(6);
+    }
+
+    /// <summary>The Intro scene once its account sync and Play Games sign-in are done.</summary>
+    protected static void LoadIntro(bool adSeen = true)
+    {
+        CommonData.isShowGRAD = adSeen;
+        Load(SceneName.Intro);
+        Until(() => CommonData.UserSNSID == Environment.GetEnvironmentVariable("PLAYGAMES_USER"));
     }
 
     /// <summary>The Multi scene as the waiting room leaves it: connected, game type Multi, seconds left in the cycle.</summary>
