@@ -27,6 +27,7 @@ namespace Example
                 server = new GameServer.Server();
                 serverUrl = server.Start();
             }
+            Console.WriteLine("game server: " + serverUrl);
         }
     }
 }
