@@ -83,11 +83,19 @@ namespace Example
             return found;
         }
 
+        static double Yaw(Vector3 v) { return Math.Atan2(v.x, v.z) * 180 / Math.PI; }
+        static double Pitch(Vector3 v) { return Math.Asin(Math.Clamp(v.y, -1, 1)) * 180 / Math.PI; }
+
         public static void Show()
         {
             foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>()) Console.WriteLine("{0}: {1}", PathOf(text.transform), text.text);
             foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.sprite != null)) Console.WriteLine("{0}: [{1}]", PathOf(image.transform), image.sprite.name);
             foreach (var slider in UnityEngine.Object.FindObjectsOfType<Slider>()) Console.WriteLine("{0}: {1:0.##}", PathOf(slider.transform), slider.value);
+            foreach (var tank in UnityEngine.Object.FindObjectsOfType<TankController>().Where(t => t.tank != null))
+                Console.WriteLine("tank {0} ({1}): at {2} facing {3:0} turret {4:0} cannon {5:0}, HP {6:0}/{7:0}, {8}, kills {9}", tank.name, tank.tank.team, tank.transform.position,
+                    Yaw(tank.transform.forward), Yaw(tank.turretTr.forward), Pitch(tank.cannonTr.forward), tank.tank.curHP, tank.tank.maxHP, tank.tank.tankStatus, tank.tank.killCount);
+            var camera = UnityEngine.Object.FindObjectOfType<Camera>();
+            if (camera != null) Console.WriteLine("camera: field of view {0:0.#}", camera.fieldOfView);
             Console.WriteLine("screen: " + Screen.orientation);
         }
     }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -159,7 +160,7 @@ public class SingleGameManager : GameManager
 
         if (userTankData.tankStatus == TankStatus.isDead)
         {
-            EndGame(GameStatus.Lose);
+            StartCoroutine(EndGame(GameStatus.Lose));
         }
         else if (CountAlive(Team.RED) == 0)
         {
@@ -170,14 +171,16 @@ public class SingleGameManager : GameManager
             }
             else
             {
-                EndGame(GameStatus.Win);
+                StartCoroutine(EndGame(GameStatus.Win));
             }
         }
     }
 
-    private void EndGame(GameStatus status)
+    // 다음 프레임에 끝냄: 마지막 탄이 공격자의 킬을 센 뒤
+    private IEnumerator EndGame(GameStatus status)
     {
         isGameOver = true;
+        yield return null;
         bool isWin = (status == GameStatus.Win);
         resultPanel.Init(status, (int)(Time.time - startTime), userTankData.killCount);
         CommonData.playGameCnt += 1;

@@ -7,7 +7,9 @@ public class TankControllerAI : TankController
     // 이 거리 안에서는 멈춰서 쏨
     [SerializeField]
     private float stopDistance = 15.0f;
-    // 이 각도 안에 적이 있으면 쏨
+    // 이 거리와 각도 안에 적이 있으면 쏨
+    [SerializeField]
+    private float fireDistance = 30.0f;
     [SerializeField]
     private float fireAngle = 3.0f;
 
@@ -38,7 +40,7 @@ public class TankControllerAI : TankController
         float drive = (direction.magnitude > stopDistance) ? 0.5f : 0.0f;
         OnMoveUserTank(Mathf.Clamp(angle, -1.0f, 1.0f), drive, ETouchPhase.Moved);
 
-        if (Mathf.Abs(angle) < fireAngle && tank.curCoolTime >= tank.maxCoolTime)
+        if (direction.magnitude < fireDistance && Mathf.Abs(angle) < fireAngle && tank.curCoolTime >= tank.maxCoolTime)
         {
             FireCannon();
         }

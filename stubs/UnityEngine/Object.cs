@@ -163,7 +163,8 @@ namespace UnityEngine
         Transform parentTr;
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
-        public Quaternion localRotation = Quaternion.identity;
+        Quaternion localRot = Quaternion.identity;
+        public Quaternion localRotation { get { return localRot; } set { localRot = Quaternion.Normalize(value); } }
         public Vector3 localScale = Vector3.one;
 
         public Transform parent { get { return parentTr; } set { SetParent(value); } }
