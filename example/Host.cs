@@ -21,6 +21,7 @@ namespace Example
             SceneManager.builders[SceneName.Single.ToString()] = SingleScene.Create;
             SceneManager.builders[SceneName.Multi.ToString()] = MultiScene.Create;
             GooglePlayGames.PlayGamesPlatform.Instance.DefineAchievements(AchievementDB.items.Select(i => new KeyValuePair<string, bool>(i.achID, i.isHidden)));
+            PhotonNetwork.serverReachable = Environment.GetEnvironmentVariable("PHOTON_DOWN") == null;
             serverUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
             if (serverUrl == null)
             {

@@ -66,9 +66,10 @@ public class MultiGameManager : GameManager
 
     public void OnJoinedRoom()
     {
-        // 사람이 적은 팀으로 들어감
-        int blueCount = PhotonNetwork.playerList.Count(p => Team.BLUE.ToString().Equals(p.customProperties["team"]));
-        int redCount = PhotonNetwork.playerList.Count(p => Team.RED.ToString().Equals(p.customProperties["team"]));
+        // 다른 플레이어가 적은 팀으로 들어감
+        PhotonPlayer[] others = PhotonNetwork.playerList.Where(p => !p.isLocal).ToArray();
+        int blueCount = others.Count(p => Team.BLUE.ToString().Equals(p.customProperties["team"]));
+        int redCount = others.Count(p => Team.RED.ToString().Equals(p.customProperties["team"]));
         team = (blueCount <= redCount) ? Team.BLUE : Team.RED;
         SetPlayerProperties(0, 0);
 
