@@ -20,6 +20,8 @@ public abstract class GameTest : IDisposable
         PhotonNetwork.Disconnect();
         typeof(AchEventListener).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         if (Host.serverUrl == null) Host.Setup();
+        typeof(GooglePlayGames.PlayGamesPlatform).GetField("signedIn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(GooglePlayGames.PlayGamesPlatform.Instance, false);
+        GooglePlayGames.PlayGamesPlatform.Instance.DefineAchievements(AchievementDB.items.Select(i => new System.Collections.Generic.KeyValuePair<string, bool>(i.achID, i.isHidden)));
     }
 
     public void Dispose() { Engine.Reset(); }
@@ -57,6 +59,16 @@ public abstract class GameTest : IDisposable
         CommonData.MULTI_PLAY_LEFT_SEC = leftSec;
         Load(SceneName.Multi);
         Frames(2);
+    }
+
+    /// <summary>What the game prints while the action runs (analytics events, Play Games' list).</summary>
+    protected static string Printed(Action action)
+    {
+        var output = Console.Out;
+        var captured = new StringWriter();
+        Console.SetOut(captured);
+        try { action(); } finally { Console.SetOut(output); }
+        return captured.ToString();
     }
 
     protected static T Find<T>(string name) where T : Component { return Program.Find<T>(name); }
