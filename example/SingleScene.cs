@@ -64,6 +64,7 @@ namespace Example
 
             var menu = Add<SingleMenuPanel>("SingleMenuPanel", hud);
             menu.targetObject = Obj("Menu", menu.transform);
+            Text("Title", menu.targetObject.transform, "PAUSE");
             Button("PressResume", menu.targetObject.transform, menu.PressResume);
             Button("PressLeave", menu.targetObject.transform, menu.PressLeave);
             sgm.singleMenuPanel = menu;

@@ -68,6 +68,8 @@ public class IntroManager : MonoBehaviour
         {
             if (success)
             {
+                // 이미 열린 업적으로 옵저버를 만듦 (한 번만 등록됨)
+                new AchRegistObserver().Init();
                 userDataService.LoginSns(isLogin => { SetUI(); });
             }
         });
