@@ -1,4 +1,3 @@
-using TouchControlsKit;
 using UnityEngine;
 using UnityEngine.UI;
 using static Example.Build;
@@ -20,25 +19,10 @@ namespace Example
             var mgm = Add<MultiGameManager>("MultiGameManager");
             Set(mgm, "mapInfomer", TankPrefab.Map());
             Set(mgm, "clips", Clips(typeof(NameOfClip)));
-            mgm.particlePoolTr = Obj("Particles").transform;
-            mgm.tankPool = Obj("Tanks").transform;
-            mgm.buttonAudioSource = mgm.gameObject.AddComponent<AudioSource>();
-            mgm.bgmAudioSource = mgm.gameObject.AddComponent<AudioSource>();
-
             var hud = Obj("HUD").transform;
-            var camera = Add<Camera>("MainCamera");
-            var follower = camera.gameObject.AddComponent<CameraFollower>();
-            follower.crossTransform = Add<RectTransform>("Crosshair", hud);
-            Set(mgm, "cameraFollower", follower);
-
-            mgm.moveJoystick = Add<TCKJoystick>("MoveJoystick", hud);
-            mgm.turretTPad = Add<TCKTouchpad>("TurretTouchpad", hud);
-            mgm.HPSlider = Slider("HPSlider", hud);
-            mgm.skillSlier = Slider("SkillSlider", hud);
+            Set(mgm, "cameraFollower", TankPrefab.Hud(mgm, hud));
             mgm.magSlider = Slider("MagSlider", hud, v => mgm.SlideMagBar());
             mgm.coolTimeImage = Add<Image>("CoolTime", hud);
-            mgm.jumpCoolTimeImageForSlider = Add<Image>("JumpCoolTime", hud);
-            mgm.timerText = Text("Timer", hud);
             mgm.redCountText = Text("RedKills", hud);
             mgm.blueCountText = Text("BlueKills", hud);
             Set(mgm, "showText", Text("ComboText", hud));

@@ -1,4 +1,3 @@
-using TouchControlsKit;
 using UnityEngine;
 using UnityEngine.UI;
 using static Example.Build;
@@ -16,27 +15,13 @@ namespace Example
             Set(sgm, "userTankPrefab", TankPrefab.Create<TankControllerUser>(prefabs, "UserTank"));
             Set(sgm, "aiTankPrefab", TankPrefab.Create<TankControllerAI>(prefabs, "AITank"));
             TankPrefab.Effects(prefabs);
-            sgm.particlePoolTr = Obj("Particles").transform;
-            sgm.tankPool = Obj("Tanks").transform;
-            sgm.buttonAudioSource = sgm.gameObject.AddComponent<AudioSource>();
-            sgm.bgmAudioSource = sgm.gameObject.AddComponent<AudioSource>();
-
             var hud = Obj("HUD").transform;
-            var camera = Add<Camera>("MainCamera");
-            var follower = camera.gameObject.AddComponent<CameraFollower>();
-            follower.crossTransform = Add<RectTransform>("Crosshair", hud);
-            Set(sgm, "cameraFollower", follower);
+            Set(sgm, "cameraFollower", TankPrefab.Hud(sgm, hud));
             var buttons = Add<ButtonManager>("ButtonManager", hud);
             Set(sgm, "buttonManager", buttons);
 
-            sgm.moveJoystick = Add<TCKJoystick>("MoveJoystick", hud);
-            sgm.turretTPad = Add<TCKTouchpad>("TurretTouchpad", hud);
-            sgm.HPSlider = Slider("HPSlider", hud);
-            sgm.skillSlier = Slider("SkillSlider", hud);
             sgm.cooltimeSlider = Slider("CoolTimeSlider", hud);
             sgm.magSlider = Slider("MagSlider", hud, v => buttons.SlideMagBar());
-            sgm.jumpCoolTimeImageForSlider = Add<Image>("JumpCoolTime", hud);
-            sgm.timerText = Text("Timer", hud);
             sgm.redCountText = Text("RedCount", hud);
             sgm.blueCountText = Text("BlueCount", hud);
             Button("PressedMenu", hud, buttons.PressedMenu);

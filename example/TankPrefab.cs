@@ -73,6 +73,24 @@ namespace Example
             return map;
         }
 
+        /// <summary>What both game scenes give their manager: pools, audio, camera, controls and the HUD's common parts.</summary>
+        public static CameraFollower Hud(GameManager gm, Transform hud)
+        {
+            gm.particlePoolTr = Obj("Particles").transform;
+            gm.tankPool = Obj("Tanks").transform;
+            gm.buttonAudioSource = gm.gameObject.AddComponent<AudioSource>();
+            gm.bgmAudioSource = gm.gameObject.AddComponent<AudioSource>();
+            var follower = Add<Camera>("MainCamera").gameObject.AddComponent<CameraFollower>();
+            follower.crossTransform = Add<RectTransform>("Crosshair", hud);
+            gm.moveJoystick = Add<TouchControlsKit.TCKJoystick>("MoveJoystick", hud);
+            gm.turretTPad = Add<TouchControlsKit.TCKTouchpad>("TurretTouchpad", hud);
+            gm.HPSlider = Slider("HPSlider", hud);
+            gm.skillSlier = Slider("SkillSlider", hud);
+            gm.jumpCoolTimeImageForSlider = Add<UnityEngine.UI.Image>("JumpCoolTime", hud);
+            gm.timerText = Text("Timer", hud);
+            return follower;
+        }
+
         public static EffectManager Effects(Transform prefabs)
         {
             var effects = new GameObject[7];

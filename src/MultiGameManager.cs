@@ -73,20 +73,10 @@ public class MultiGameManager : GameManager
         team = (blueCount <= redCount) ? Team.BLUE : Team.RED;
         SetPlayerProperties(0, 0);
 
-        Tank tank = TankDataManager.Instance.GetTankByNameOfTank(CommonData.curSelectedUserTank);
-        tank.powerUpgrade = CommonFunction.GetTankUpgrade(tank.nameOfTank, TypeOfUpgrade.Power);
-        tank.armorUpgrade = CommonFunction.GetTankUpgrade(tank.nameOfTank, TypeOfUpgrade.Armor);
-        tank.coolTimeUpgrade = CommonFunction.GetTankUpgrade(tank.nameOfTank, TypeOfUpgrade.CoolTime);
-        tank.ATT += tank.powerUpgrade * CommonData.POWER_UPGRADE_TIMES;
-        tank.maxHP += tank.armorUpgrade * CommonData.ARMOR_UPGRADE_TIMES;
-        tank.maxCoolTime += tank.coolTimeUpgrade * CommonData.COOLTIME_UPGRADE_TIMES;
+        Tank tank = TankDataManager.Instance.GetUserTank();
         tank.ownerId = PhotonNetwork.player.ID;
         tank.gameType = GameType.Multi;
         tank.team = team;
-        tank.userName = CommonData.UserName;
-        tank.nation = CommonData.UserCountry;
-        tank.country = tank.nation.ToString();
-        tank.isAutoFire = CommonData.isAutoFire;
 
         GameObject tankObject = PhotonNetwork.Instantiate(tankPrefabName, mapInfomer.GetMultiZeroPoint(team), Quaternion.identity, 0);
         userTank = tankObject.GetComponent<TankControllerMulti>();

@@ -72,29 +72,17 @@ public class SingleGameManager : GameManager
 
     private TankController SpawnTank(TankController prefab, NameOfTank nameOfTank, AIType aiType, Team team)
     {
-        Tank tank = TankDataManager.Instance.GetTankByNameOfTank(nameOfTank);
+        Tank tank = (aiType == AIType.USER) ? TankDataManager.Instance.GetUserTank() : TankDataManager.Instance.GetTankByNameOfTank(nameOfTank);
         tank.ownerId = ++lastOwnerId;
         tank.gameType = GameType.Single;
         tank.aiType = aiType;
         tank.team = team;
-        if (aiType == AIType.USER)
-        {
-            tank.powerUpgrade = CommonFunction.GetTankUpgrade(nameOfTank, TypeOfUpgrade.Power);
-            tank.armorUpgrade = CommonFunction.GetTankUpgrade(nameOfTank, TypeOfUpgrade.Armor);
-            tank.coolTimeUpgrade = CommonFunction.GetTankUpgrade(nameOfTank, TypeOfUpgrade.CoolTime);
-            tank.ATT += tank.powerUpgrade * CommonData.POWER_UPGRADE_TIMES;
-            tank.maxHP += tank.armorUpgrade * CommonData.ARMOR_UPGRADE_TIMES;
-            tank.maxCoolTime += tank.coolTimeUpgrade * CommonData.COOLTIME_UPGRADE_TIMES;
-            tank.userName = CommonData.UserName;
-            tank.nation = CommonData.UserCountry;
-            tank.isAutoFire = CommonData.isAutoFire;
-        }
-        else
+        if (aiType != AIType.USER)
         {
             tank.userName = string.Format("{0} {1}", nameOfTank, tank.ownerId);
             tank.nation = Nations.RU;
+            tank.country = tank.nation.ToString();
         }
-        tank.country = tank.nation.ToString();
 
         // 컴퓨터 탱크는 옆으로 6 씩 떨어져서 나오고, 두 진영은 서로 마주봄
         Vector3 point = mapInfomer.GetSinglezeroPoint(aiType) + Vector3.right * (6.0f * (spawnedAICount % 5));

@@ -34,6 +34,23 @@ public class TankDataManager
         }
     }
 
+    // 유저가 고른 탱크: 업그레이드, 이름, 국가, 자동 사격 설정이 적용됨
+    public Tank GetUserTank()
+    {
+        Tank tank = GetTankByNameOfTank(CommonData.curSelectedUserTank);
+        tank.powerUpgrade = CommonFunction.GetTankUpgrade(tank.nameOfTank, TypeOfUpgrade.Power);
+        tank.armorUpgrade = CommonFunction.GetTankUpgrade(tank.nameOfTank, TypeOfUpgrade.Armor);
+        tank.coolTimeUpgrade = CommonFunction.GetTankUpgrade(tank.nameOfTank, TypeOfUpgrade.CoolTime);
+        tank.ATT += tank.powerUpgrade * CommonData.POWER_UPGRADE_TIMES;
+        tank.maxHP += tank.armorUpgrade * CommonData.ARMOR_UPGRADE_TIMES;
+        tank.maxCoolTime += tank.coolTimeUpgrade * CommonData.COOLTIME_UPGRADE_TIMES;
+        tank.userName = CommonData.UserName;
+        tank.nation = CommonData.UserCountry;
+        tank.country = tank.nation.ToString();
+        tank.isAutoFire = CommonData.isAutoFire;
+        return tank;
+    }
+
     private Tank Create(NameOfTank nameOfTank, NameOfSuperSkill skill, float att, float mass, float hp, float coolTime, int killsForSkill, float speed, float sensitivity)
     {
         Tank tank = new Tank();
