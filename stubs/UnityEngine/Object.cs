@@ -83,6 +83,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
+            if (typeof(Transform).IsAssignableFrom(type)) return transform;
             var c = (Component)Activator.CreateInstance(type);
             Attach(c);
             if (activeInHierarchy && Engine.loading == 0) Engine.Wake(c);
