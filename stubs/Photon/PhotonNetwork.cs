@@ -90,7 +90,6 @@ public class PhotonStream
     }
     public void SendNext(object obj) { data.Add(obj); }
     public object ReceiveNext() { return data[next++]; }
-    public object[] ToArray() { return data.ToArray(); }
 }
 
 public class PhotonView : Photon.MonoBehaviour
@@ -98,7 +97,6 @@ public class PhotonView : Photon.MonoBehaviour
     public int viewID;
     public int ownerId;
     public bool isMine { get { return ownerId == PhotonNetwork.player.ID; } }
-    public PhotonPlayer owner { get { return PhotonNetwork.playerList.FirstOrDefault(p => p.ID == ownerId); } }
 
     /// <summary>All and AllViaServer run here at once; nobody else is connected to this process's server.</summary>
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)

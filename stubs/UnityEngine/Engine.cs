@@ -18,7 +18,6 @@ namespace UnityEngine
         static readonly List<Action> later = new List<Action>();
         internal static int loading;
         public static int frameCount;
-        public static event Action onFrame;
 
         /// <summary>Runs an action at the start of the next frame (callbacks of the network stand-ins).</summary>
         public static void Later(Action action) { later.Add(action); }
@@ -28,7 +27,7 @@ namespace UnityEngine
         {
             foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); destroyQueue.Clear(); routines.Clear(); invokes.Clear(); later.Clear();
-            Time.time = 0; frameCount = 0; loading = 0; onFrame = null;
+            Time.time = 0; frameCount = 0; loading = 0;
             SceneManagement.SceneManager.pending = null;
             Physics.contacts.Clear();
         }
@@ -39,7 +38,6 @@ namespace UnityEngine
             Time.deltaTime = dt; Time.time += dt; frameCount++;
             var actions = later.ToList(); later.Clear();
             foreach (var a in actions) Guard(a);
-            onFrame?.Invoke();
             foreach (var b in Behaviours().Where(b => !b.started)) if (b.isActiveAndEnabled && !b.started) { b.started = true; Send(b, "Start"); }
             foreach (var b in Behaviours()) if (b.started && b.isActiveAndEnabled) Send(b, "Update");
             foreach (var i in invokes.Where(i => i.at <= Time.time + 1e-4f).ToList())

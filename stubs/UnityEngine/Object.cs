@@ -137,7 +137,6 @@ namespace UnityEngine
             if (routine == null) return;
             foreach (var co in Engine.routines.Where(c => c.routine == routine)) co.done = true;
         }
-        public void StopAllCoroutines() { foreach (var co in Engine.routines.Where(c => c.owner == this)) co.done = true; }
         public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.PendingInvoke { owner = this, method = methodName, at = Time.time + time }); }
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
@@ -181,7 +180,6 @@ namespace UnityEngine
             if (before != gameObject.activeInHierarchy) Engine.ActiveChanged(gameObject, !before);
         }
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public Vector3 position
