@@ -81,7 +81,6 @@ public class PhotonStream
     readonly List<object> data;
     int next;
     public bool isWriting { get; private set; }
-    public bool isReading { get { return !isWriting; } }
     /// <summary>In reading mode the values are the incoming packet, in order.</summary>
     public PhotonStream(bool write, object[] incomingData)
     {
