@@ -253,6 +253,7 @@ public class MultiGameManager : GameManager
 
     public void PressScore()
     {
+        if (isGameOver) return;
         PlaySound(NameOfClip.Button);
         multiResultPanel.Set(false);
     }

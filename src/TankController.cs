@@ -203,7 +203,7 @@ public abstract class TankController : MonoBehaviour
                     tank.curHP = 0;
                     tank.tankStatus = TankStatus.isDead;
                     tank.deathCount += 1;
-                    CommonData.singleGameDeathCount += 1;
+                    if (tank.aiType == AIType.USER) CommonData.singleGameDeathCount += 1;
                     Dead();
                 }
             }

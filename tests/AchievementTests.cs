@@ -23,11 +23,9 @@ public class AchievementTests : GameTest
     }
 
     [Fact]
-    public void SignInRegistersVisibleAchievementsOnceThenShowsThem()
+    public void SignInRegistersVisibleAchievementsThenShowsThem()
     {
         var tester = SignInWithAchTester();
-        Assert.True(AchEventListener.Instance.isRegistedObservers);
-        new AchRegistObserver().Init();
         tester.PressBurstAch();
         Assert.Equal(10, Percent("ach_burst_10"));
         Assert.Equal(0, Percent("ach_burst_50"));

@@ -17,7 +17,7 @@ public class FaultTests : GameTest
         Assert.True(enemy.Hit((int)Team.BLUE, enemy.tank.maxHP, (int)BulletType.Bullet));
         Assert.Equal(TankStatus.isDead, enemy.tank.tankStatus);
         Assert.False(enemy.Hit((int)Team.BLUE, 10, (int)BulletType.Bullet));
-        Assert.Equal(1, CommonData.singleGameDeathCount);
+        Assert.Equal(1, enemy.tank.deathCount);
     }
 
     [Fact]

@@ -33,23 +33,28 @@ public class MultiTests : GameTest
         LoadIntro();
         Find<Button>("PressMultiPlay").onClick.Invoke();
         Assert.Equal("Connecting To Server", TextOf("SystemMessage/Message"));
+        string Expected(int sec) { return sec < 20 ? string.Format("{0} SEC LEFT", 20 - sec) : "Let's Play"; }
+        int before = (int)PhotonNetwork.time % 440;
         Frames(4);
+        int after = (int)PhotonNetwork.time % 440;
         Assert.True(PhotonNetwork.insideLobby);
         Assert.True(Active("ChatInput"));
-        int sec = (int)PhotonNetwork.time % 440;
-        Assert.Equal(sec < 20 ? string.Format("{0} SEC LEFT", 20 - sec) : "Let's Play", TextOf("WaitingCount"));
-        Assert.Equal(sec >= 20, Active("JumpToMultiPlay"));
+        Assert.Contains((TextOf("WaitingCount"), Active("JumpToMultiPlay")), new[] { (Expected(before), before >= 20), (Expected(after), after >= 20) });
         Assert.Equal(GameType.Multi, CommonData.CUR_GAME_TYPE);
 
         PhotonNetwork.Disconnect();
         PhotonNetwork.serverReachable = false;
         try
         {
+            var chat = typeof(ChatPanel).GetField("chatClient", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            var chatPanel = Object.FindObjectOfType<ChatPanel>();
             Object.FindObjectOfType<MultiWaitingRoomPanel>().Init(MultiPlayGameMap.Desert);
             Frames(2);
             Assert.Equal("Failed To Connect To Server. Pease Try Again.", TextOf("SystemMessage/Message"));
+            Assert.Equal("Back To Menu", TextOf("SystemMessage/PressCloseButton/Label"));
+            Assert.NotNull(chat.GetValue(chatPanel));
             Click("SystemMessage/PressCloseButton");
-            Assert.False(PhotonNetwork.connected);
+            Assert.Null(chat.GetValue(chatPanel));
         }
         finally { PhotonNetwork.serverReachable = true; }
     }
@@ -198,9 +203,10 @@ public class MultiTests : GameTest
         Assert.False(Active("Result"));
 
         Seconds(3);
-        Assert.Equal("Back To Menu", TextOf("MultiResultPanel/Result/PressButton/Label"));
         Assert.False(PhotonNetwork.inRoom);
         Assert.Equal(1, CommonData.playMultiGameCnt);
+        Click("PressScore");
+        Assert.Equal("Back To Menu", TextOf("MultiResultPanel/Result/PressButton/Label"));
         Click("MultiResultPanel/Result/PressButton");
         Frames(5);
         Assert.Equal("Intro", SceneManager.activeScene);

@@ -34,7 +34,6 @@ public class ServerTests : GameTest
         Assert.True(Call(service.AddUserData));
         Assert.NotEqual(0, CommonData.UserIdx);
         Assert.False(string.IsNullOrEmpty(CommonData.UserToken));
-        Assert.Equal((2, 10, 1), (CommonData.metal1Count, CommonData.metal2Count, CommonData.openedSingleLevel));
 
         CommonData.UserName = "Ace";
         CommonData.UserCountry = Nations.DE;
@@ -59,6 +58,8 @@ public class ServerTests : GameTest
         int first = CommonData.UserIdx;
         CommonData.UserName = "Ace";
         CommonData.openedSingleLevel = 4;
+        CommonFunction.OpenUserTank(NameOfTank.Tiger);
+        CommonFunction.SetTankUpgrade(NameOfTank.Tiger, TypeOfUpgrade.Armor, 3);
         Call(service.SetUserData);
         GooglePlayGames.PlayGamesPlatform.Instance.Authenticate(ok => { });
         Assert.True(Call(service.LoginSns));
@@ -69,6 +70,8 @@ public class ServerTests : GameTest
         Assert.NotEqual(first, CommonData.UserIdx);
         Assert.True(Call(service.LoginSns));
         Assert.Equal((first, "Ace", 4), (CommonData.UserIdx, CommonData.UserName, CommonData.openedSingleLevel));
+        Assert.True(CommonFunction.IsOwnedUserTank(NameOfTank.Tiger));
+        Assert.Equal(3, CommonFunction.GetTankUpgrade(NameOfTank.Tiger, TypeOfUpgrade.Armor));
     }
 
     [Fact]

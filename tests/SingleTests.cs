@@ -158,7 +158,7 @@ public class SingleTests : GameTest
         Assert.Equal(("OBJECTIVE COMPLETE", "1", "2", "10"), (TextOf("Title"), TextOf("Result/Kill"), TextOf("Metal1"), TextOf("Metal2")));
         Assert.Equal(3, CommonData.openedSingleLevel);
         Assert.True(CommonFunction.IsOwnedUserTank(NameOfTank.Tiger));
-        Assert.Equal((1, 1, 4, 20), (CommonData.singleGameClear, CommonData.playSingleGameCnt, CommonData.metal1Count, CommonData.metal2Count));
+        Assert.Equal((1, 1, 4, 20, 0), (CommonData.singleGameClear, CommonData.playSingleGameCnt, CommonData.metal1Count, CommonData.metal2Count, CommonData.singleGameDeathCount));
         Click("PressNext");
         Frames(5);
         Assert.Equal(3, CommonData.curSelectedSingleLevel);
@@ -185,7 +185,7 @@ public class SingleTests : GameTest
         Seconds(1);
         Assert.Equal("MISSION FAILED", TextOf("Title"));
         Assert.Null(Find<Transform>("Material"));
-        Assert.Equal((1, 2, 10), (CommonData.singleGameFailed, CommonData.metal1Count, CommonData.metal2Count));
+        Assert.Equal((1, 2, 10, 1), (CommonData.singleGameFailed, CommonData.metal1Count, CommonData.metal2Count, CommonData.singleGameDeathCount));
         Click("PressMainMenu");
         Frames(5);
         Assert.Equal("Intro", SceneManager.activeScene);
