@@ -4,7 +4,7 @@ using TouchControlsKit;
 
 /// <summary>
 /// Holds scene references for the in-game HUD, controls, audio and pools, assigned in the
-/// inspector.
+/// inspector, and the HUD helpers that both game scenes use.
 /// </summary>
 public class GameManager : MonoBehaviour 
 {
@@ -34,4 +34,27 @@ public class GameManager : MonoBehaviour
 	public Text redCountText;
 	public Text blueCountText;
 	#endregion
+
+	// 분:초 (예: 125 초는 02:05)
+	protected void SetTimerText(int sec)
+	{
+		timerText.text = string.Format("{0}:{1}", (sec / 60).ToString().PadLeft(2, '0'), (sec % 60).ToString().PadLeft(2, '0'));
+	}
+
+	public void SetAutoFireButton()
+	{
+		autoFireButtonImage.sprite = autoFireButtonImages[CommonData.isAutoFire ? 1 : 0];
+	}
+
+	// 씬에 없는 스킬 버튼은 건너뜀
+	public void SetSkillButton(bool isOn)
+	{
+		foreach (GameObject skillButton in new GameObject[] { skillButton1Object, skillButton2Object, skillButton3Object, skillButton4Object })
+		{
+			if (skillButton != null)
+			{
+				skillButton.SetActive(isOn);
+			}
+		}
+	}
 }

@@ -124,7 +124,7 @@ public class MultiGameManager : GameManager
             return;
         }
         int leftSec = Mathf.Max(0, Mathf.CeilToInt(endTime - Time.time));
-        timerText.text = string.Format("{0}:{1}", (leftSec / 60).ToString().PadLeft(2, '0'), (leftSec % 60).ToString().PadLeft(2, '0'));
+        SetTimerText(leftSec);
         redCountText.text = aliveTankDic.Values.Where(t => t && t.tank.team == Team.RED).Sum(t => t.tank.killCount).ToString();
         blueCountText.text = aliveTankDic.Values.Where(t => t && t.tank.team == Team.BLUE).Sum(t => t.tank.killCount).ToString();
 
@@ -170,14 +170,6 @@ public class MultiGameManager : GameManager
         }
     }
 
-    public void SetSkillButton(bool isOn)
-    {
-        skillButton1Object.SetActive(isOn);
-        skillButton2Object.SetActive(isOn);
-        skillButton3Object.SetActive(isOn);
-        skillButton4Object.SetActive(isOn);
-    }
-
     public void SetShowTextWithVoice(float delay, string text, NameOfClip clip)
     {
         StartCoroutine(ShowTextWithVoice(delay, text, clip));
@@ -219,11 +211,6 @@ public class MultiGameManager : GameManager
     {
         buttonAudioSource.clip = clips[(int)clip];
         buttonAudioSource.Play();
-    }
-
-    private void SetAutoFireButton()
-    {
-        autoFireButtonImage.sprite = autoFireButtonImages[CommonData.isAutoFire ? 1 : 0];
     }
 
     // HUD 버튼들

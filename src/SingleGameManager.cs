@@ -104,19 +104,13 @@ public class SingleGameManager : GameManager
         if (!isGameOver)
         {
             int playSec = (int)(Time.time - startTime);
-            timerText.text = string.Format("{0}:{1}", (playSec / 60).ToString().PadLeft(2, '0'), (playSec % 60).ToString().PadLeft(2, '0'));
+            SetTimerText(playSec);
         }
         redCountText.text = CountAlive(Team.RED).ToString();
         blueCountText.text = CountAlive(Team.BLUE).ToString();
 
         bool isSkillReady = userTankData.curBurstEnermyCountForSkill >= userTankData.maxBurstEnermyCountForSkill;
-        foreach (GameObject skillButton in new GameObject[] { skillButton1Object, skillButton2Object, skillButton3Object, skillButton4Object })
-        {
-            if (skillButton != null)
-            {
-                skillButton.SetActive(isSkillReady && !isGameOver);
-            }
-        }
+        SetSkillButton(isSkillReady && !isGameOver);
     }
 
     private int CountAlive(Team team)
@@ -127,11 +121,6 @@ public class SingleGameManager : GameManager
     public void PlayButtonSound()
     {
         buttonAudioSource.Play();
-    }
-
-    public void SetAutoFireButton()
-    {
-        autoFireButtonImage.sprite = autoFireButtonImages[CommonData.isAutoFire ? 1 : 0];
     }
 
     public void TankDestroyed(Team team)
