@@ -48,17 +48,17 @@ namespace Example
             string name = words.Length > 1 ? words[1] : "";
             switch (words[0])
             {
-                case "click": var button = Find<Button>(name); if (button != null) Handle(button.onClick.Invoke); break;
+                case "click": var button = Find<Button>(name); if (button != null) Engine.Guard(button.onClick.Invoke); break;
                 case "type":
                     var input = Find<InputField>(name);
                     if (input == null) break;
                     input.text = words.Length > 2 ? words[2] : "";
-                    Handle(() => { input.onValueChanged.Invoke(input.text); input.onEndEdit.Invoke(input.text); });
+                    Engine.Guard(() => { input.onValueChanged.Invoke(input.text); input.onEndEdit.Invoke(input.text); });
                     break;
                 case "slide":
                     var slider = Find<Slider>(name);
                     float value = float.Parse(words[2]);
-                    if (slider != null) Handle(() => slider.value = value);
+                    if (slider != null) Engine.Guard(() => slider.value = value);
                     break;
                 case "stick":
                     var args = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -71,13 +71,6 @@ namespace Example
                 default: Console.WriteLine("commands: click NAME, type NAME TEXT, slide NAME VALUE, stick NAME X Y SECONDS, wait SECONDS, show"); break;
             }
             return 0.1;
-        }
-
-        /// <summary>Runs a UI handler as Unity's event system does: an error is logged and the game goes on.</summary>
-        static void Handle(Action handler)
-        {
-            try { handler(); }
-            catch (Exception e) { UnityEngine.Debug.LogError(e.ToString()); }
         }
 
         static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }

@@ -67,7 +67,8 @@ namespace UnityEngine
             return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => !b.removed).ToList();
         }
 
-        static void Guard(Action a)
+        /// <summary>Runs game code as Unity does: an error it throws is logged and the game goes on.</summary>
+        public static void Guard(Action a)
         {
             try { a(); }
             catch (Exception e) { Debug.LogError((e is TargetInvocationException t ? t.InnerException : e).ToString()); }
@@ -102,8 +103,7 @@ namespace UnityEngine
         {
             co.frame = frameCount;
             bool more = false;
-            try { more = co.routine.MoveNext(); }
-            catch (Exception e) { Debug.LogError(e.ToString()); }
+            Guard(() => more = co.routine.MoveNext());
             if (!more) { co.done = true; return; }
             object y = co.routine.Current;
             co.waitFor = y as Coroutine;
