@@ -4,7 +4,8 @@ using TouchControlsKit;
 
 /// <summary>
 /// Holds scene references for the in-game HUD, controls, audio and pools, assigned in the
-/// inspector, and the HUD helpers that both game scenes use.
+/// inspector.
+/// Also holds the HUD helpers that both game scenes use.
 /// </summary>
 public class GameManager : MonoBehaviour 
 {
