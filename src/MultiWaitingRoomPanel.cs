@@ -113,6 +113,7 @@ public class MultiWaitingRoomPanel : Photon.MonoBehaviour
 
     private void ShowLobbyStatus()
     {
+        if (RefreshLobbyStatusIE != null) StopCoroutine(RefreshLobbyStatusIE);
         RefreshLobbyStatusIE = RefreshLobbyStatus();
         StartCoroutine(RefreshLobbyStatusIE);
         isInit = true;
@@ -138,6 +139,7 @@ public class MultiWaitingRoomPanel : Photon.MonoBehaviour
                 }
                 else
                 {
+                    waitingCountText.text = "Let's Play";
                     // Only rooms whose "map" property matches the chosen map update the text, and
                     // if several match, the last one wins.
                     for (int i = 0, len = rooms.Length; i < len; i++)

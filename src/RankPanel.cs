@@ -18,7 +18,7 @@ public class RankPanel : MonoBehaviour
     #region 基本的 method
     public void Init()
     {
-        // Loads only on the first Init; later opens keep the rows already built, so the data is
+        // Loads only until a load succeeds; later opens keep the rows already built, so the data is
         // not refreshed.
         if(!isSet)
         {
@@ -34,8 +34,10 @@ public class RankPanel : MonoBehaviour
     }
     private void SaveRankData(bool _isLoaded, System.Collections.Generic.List<Rank> localRankList, System.Collections.Generic.List<Rank> globalRankList)
     {        
-        // Closes the wait popup on failure as well as success; on failure no rows are built.
+        // Closes the wait popup on failure as well as success; on failure no rows are built and
+        // the next Init loads again.
         PopupCanvas.Instance.CloseSystemMessage();
+        isSet = _isLoaded;
 
         if(_isLoaded)
         {

@@ -186,8 +186,9 @@ public abstract class TankController : MonoBehaviour
                 break;
             case BulletType.BigBomb:
                 // Linear falloff: at distance 2 with MaxBigbombDistance 12, the damage is ATT * 10
-                // / 4 = 2.5 * ATT.
-                tank.curHP -= attackerATT * (CommonData.MaxBigbombDistance - distance) / 4;
+                // / 4 = 2.5 * ATT. The attacker's own team takes none.
+                if(teamInt != (int)tank.team)
+                    tank.curHP -= attackerATT * (CommonData.MaxBigbombDistance - distance) / 4;
                 break;
         }
 

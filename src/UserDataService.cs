@@ -11,7 +11,7 @@ public class UserDataService : MonoBehaviour
     private List<Rank> globalRankList;
 
     [SerializeField]
-    private string base_url = "http://game-server.example:3000/ttw/";
+    private string base_url = "https://game-server.example:3000/ttw/";
 
     public void AddUserData(Action<bool> callBack)
     {
@@ -27,8 +27,7 @@ public class UserDataService : MonoBehaviour
                                     {
                                         if(obj != null)
                                         {
-                                            SetUserInfo(obj);    
-                                            callBack(true);
+                                            callBack(SetUserInfo(obj));
                                         }
                                         else
                                         {
@@ -79,9 +78,10 @@ public class UserDataService : MonoBehaviour
                                             callBack(false);
                                             return;
                                         }
-                                        if(obj["idx"].IsNumber)
+                                        if(obj["idx"].IsNumber && !SetUserInfo(obj))
                                         {
-                                            SetUserInfo(obj);    
+                                            callBack(false);
+                                            return;
                                         }
                                         callBack(true);
                                     });
@@ -107,7 +107,7 @@ public class UserDataService : MonoBehaviour
     }
 
     //서버로 부터 유저 정보를 받아옴
-    private void SetUserInfo(JSONObject obj)
+    private bool SetUserInfo(JSONObject obj)
     {
         try
         {
@@ -118,8 +118,8 @@ public class UserDataService : MonoBehaviour
             CommonData.openedSingleLevel = (int)obj["open_stage"].f;
             CommonData.metal1Count = (int)obj["metal1"].f;
             CommonData.metal2Count = (int)obj["metal2"].f;
-            CommonData.ownedUserTankList = null;
             var ownTankList = new JSONObject(obj["own_tanks"].str.Replace("\\\"", "\""), -2, false, false);
+            CommonData.ownedUserTankList = null;
             foreach(var tank in ownTankList.list)
             {
                 var tankName = tank["tank"].str;
@@ -133,10 +133,12 @@ public class UserDataService : MonoBehaviour
                 CommonFunction.SetTankUpgrade(name, TypeOfUpgrade.Armor, armor);
                 CommonFunction.SetTankUpgrade(name, TypeOfUpgrade.CoolTime, coolTime);
             }
+            return true;
         }
         catch(Exception e)
         {
             Debug.LogErrorFormat("e:{0}", e.ToString());
+            return false;
         }   
     }
 

@@ -49,14 +49,13 @@ public class WWWController : MonoBehaviour {
         bool failed = false;
         while (!www.isDone)
         {
-            // Time.deltaTime is scaled game time, so this ten-second limit stretches with
-            // Time.timeScale and never runs out while it is zero.
+            // Unscaled time, so this ten-second limit runs out even while Time.timeScale is zero.
             if (timer > 10.0f)
             {
                 failed = true;
                 break;
             }
-            timer += Time.deltaTime;
+            timer += Time.unscaledDeltaTime;
             yield return null;
         }
 

@@ -56,6 +56,19 @@ public class FaultTests : GameTest
     }
 
     [Fact]
+    public void BigBombSparesTheAttackersTeam()
+    {
+        Load(SceneName.Single);
+        var user = User();
+        float hp = user.tank.curHP;
+        EffectManager.Instance.ShowEffect(NameOfParticle.BigBombFired, user.transform.position + Vector3.up * 3, Quaternion.Euler(90, 0, 0), user);
+        var bomb = Object.FindObjectOfType<TankBigBomb>();
+        Seconds(1);
+        Assert.False(bomb.gameObject.activeSelf);
+        Assert.Equal(hp, user.tank.curHP);
+    }
+
+    [Fact]
     public void UserListShowsThePlayersItIsGiven()
     {
         LoadMulti();

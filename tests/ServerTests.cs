@@ -117,6 +117,12 @@ public class ServerTests : GameTest
             Assert.Equal(0, Find<Transform>("GlobalList").childCount);
         }
         finally { Host.serverUrl = url; }
+        var service = Service();
+        Call(service.AddUserData);
+        lock (Host.server.accounts) Account().Remove("own_tanks");
+        GooglePlayGames.PlayGamesPlatform.Instance.Authenticate(ok => { });
+        Assert.False(Call(service.LoginSns));
+        Assert.True(CommonFunction.IsOwnedUserTank(NameOfTank.Panther));
         CommonData.UserIdx = 12345;
         Assert.False(Call(Service().SetUserData));
     }

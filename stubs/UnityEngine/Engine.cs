@@ -236,5 +236,7 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
+        /// <summary>The stand-in has no time scale, so this is deltaTime.</summary>
+        public static float unscaledDeltaTime { get { return deltaTime; } }
     }
 }
