@@ -57,8 +57,9 @@ namespace Example
                     break;
                 case "slide":
                     var slider = Find<Slider>(name);
+                    if (slider == null) break;
                     float value = float.Parse(words[2]);
-                    if (slider != null) Engine.Guard(() => slider.value = value);
+                    Engine.Guard(() => slider.value = value);
                     break;
                 case "stick":
                     var args = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
