@@ -124,7 +124,7 @@ public class ServerTests : GameTest
         Assert.False(Call(service.LoginSns));
         Assert.True(CommonFunction.IsOwnedUserTank(NameOfTank.Panther));
         CommonData.UserIdx = 12345;
-        Assert.False(Call(Service().SetUserData));
+        Assert.False(Call(service.SetUserData));
     }
 }
 
