@@ -127,7 +127,7 @@ public class MultiWaitingRoomPanel : Photon.MonoBehaviour
 
             // The first 20 s of each cycle are a countdown with the button hidden; from 20 s on,
             // joining is allowed.
-            if (sec >= 20)
+            if (sec >= CommonData.MULTI_WAIT_SEC)
             {
                 // 게임 플레이 가능
                 ShowDebug("시작해도 됨 시간 : " + (440 - GetServerTime()));
@@ -155,7 +155,7 @@ public class MultiWaitingRoomPanel : Photon.MonoBehaviour
             else
             {
                 // 스타트 카운트 표시
-                var startCounter = 20 - sec;
+                var startCounter = CommonData.MULTI_WAIT_SEC - sec;
                 waitingCountText.text = string.Format("{0} SEC LEFT", startCounter);
                 playButtonObject.SetActive(false);
             }

@@ -58,7 +58,7 @@ public class TankBigBomb : MonoBehaviour {
                     bool isBurst = enermyTC.Hit((int)atkTank.team, atkTank.ATT, (int)BulletType.BigBomb, dis);
 				    // Knock-up strength falls off with distance: at dis 2 the lift is ATT * 10, at
 				    // dis 12 it is zero, and beyond 12 it turns negative.
-				    enermyTC.HitUp(attacker.tank.ATT * (12.0f - dis));
+				    enermyTC.HitUp(attacker.tank.ATT * (CommonData.MaxBigbombDistance - dis));
                     if(isBurst)
                     {
                         attacker.BurstEnermy(enermyTC);

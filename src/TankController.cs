@@ -159,7 +159,7 @@ public abstract class TankController : MonoBehaviour
         // combo at 1.
         TimeSpan burstDiffer = DateTime.Now - tank.comboCurTime;
         tank.comboCurTime = DateTime.Now;
-        if(burstDiffer.TotalSeconds < 3.0)
+        if(burstDiffer.TotalSeconds < CommonData.comboMaxSec)
         {
             tank.comboHitCount += 1;
         }

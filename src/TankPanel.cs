@@ -107,10 +107,10 @@ public class TankPanel : MonoBehaviour
         if(_upgradeCount != 0)
         {
             // Each power level shows 10 points, e.g. 3 levels show "+30".
-            powerUpgradeText.text = string.Format("+{0}", _upgradeCount * 10f);
+            powerUpgradeText.text = string.Format("+{0}", _upgradeCount * CommonData.POWER_UPGRADE_TIMES);
         }
         // Level 5 and above hides the button; the same cap applies to armor and cooldown.
-        if(_upgradeCount >= 5)
+        if(_upgradeCount >= CommonData.UPGRADE_MAX_LEVEL)
         {            
             powerUpgradeBtn.gameObject.SetActive(false);
         }
@@ -127,9 +127,9 @@ public class TankPanel : MonoBehaviour
         if(_upgradeCount != 0)
         {
             // Each armor level shows 7 points, e.g. 2 levels show "+14".
-            armorUpgradeText.text = string.Format("+{0}", _upgradeCount * 7f);
+            armorUpgradeText.text = string.Format("+{0}", _upgradeCount * CommonData.ARMOR_UPGRADE_TIMES);
         }
-        if(_upgradeCount >= 5)
+        if(_upgradeCount >= CommonData.UPGRADE_MAX_LEVEL)
         {         
             armorUpgradeBtn.gameObject.SetActive(false);
         }
@@ -145,9 +145,9 @@ public class TankPanel : MonoBehaviour
         if(_upgradeCount != 0)
         {
             // Each cooldown level shows -0.02 with no plus sign, e.g. 3 levels show "-0.06".
-            coolTimeUpgradeText.text = string.Format("{0}", _upgradeCount * -0.02f);
+            coolTimeUpgradeText.text = string.Format("{0}", _upgradeCount * CommonData.COOLTIME_UPGRADE_TIMES);
         }
-        if(_upgradeCount >= 5)
+        if(_upgradeCount >= CommonData.UPGRADE_MAX_LEVEL)
         {             
             coolTimeUpgradeBtn.gameObject.SetActive(false);
         }
