@@ -56,7 +56,7 @@ public class AchEventObserverSNS : AchEventObserver {
             // 점진적 증가형 업적
             curCountForIncremental += (int)val;
             // Example: a count of 30 out of 50 reports 60. Values above 100 are still sent.
-            reportValue = (float)curCountForIncremental / (float)item.reachedOutValue * 100;
+            reportValue = (float)curCountForIncremental / item.reachedOutValue * 100;
         }
         else
         {
@@ -105,7 +105,7 @@ public class AchEventObserverSNS : AchEventObserver {
         // target of 40 gives 25 percent.
         if (item.nextOpenAchValue > 0)
         {
-            reportValue = (float)item.nextOpenAchValue / (float)nextItem.reachedOutValue * 100;
+            reportValue = (float)item.nextOpenAchValue / nextItem.reachedOutValue * 100;
         }
 
         // Reporting 0 first reveals the next achievement; a failure means it can't be opened or is

@@ -35,12 +35,10 @@ public class EffectManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Prewarms pools at a quarter of the tank count, at least 1, e.g. 10 tanks give 2 each; _size
-    /// is computed but not used.
+    /// Prewarms pools at a quarter of the tank count, at least 1, e.g. 10 tanks give 2 each.
     /// </summary>
     public void SetExpectedTankCountPerOneScene(int tankCount)
     {
-        int _size = tankCount / 2 > 0 ? tankCount / 2 : 1;
         int _twoPerSize = tankCount / 4 > 0 ? tankCount / 4 : 1;
 
         ObjectPool.CreatePool(effectDic[0], _twoPerSize);

@@ -83,7 +83,7 @@ public class MultiResultPanel : MonoBehaviour
 		int rowCount = rowList.Count;
 		if(rowCount < infoCount) {
 			for(int i = 0, count = infoCount - rowCount; i < count; i++) {
-				GameObject rowObject = Instantiate(rankRowPrefab) as GameObject;
+				GameObject rowObject = Instantiate(rankRowPrefab);
 				// The row is parented under the layout content, and its scale is reset so the
 				// parent canvas scale does not shrink or grow it.
 				rowObject.transform.SetParent(parentTr);

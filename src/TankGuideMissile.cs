@@ -74,12 +74,6 @@ public class TankGuideMissile : MonoBehaviour
             lastPos = enermyTr.localPosition;
         }
 
-        Vector3 TurretPos = tr.position;
-        Vector3 targetPos = lastPos;
-        
-        TurretPos.x = 0.0f;
-        targetPos.x = 0.0f;
-
         // Forward Moving
         {
             Quaternion newRotation = Quaternion.LookRotation(lastPos - tr.position);

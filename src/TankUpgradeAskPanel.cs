@@ -106,8 +106,7 @@ public class TankUpgradeAskPanel : MonoBehaviour
         if(!CommonFunction.IsOwnedUserTank(tankName))
         {
             IntroManager.Instance.PlaySound(NameOfClip.ButtonError);
-            string _temp = string.Format("Open {0} first", tankName.ToString());
-            PopupCanvas.Instance.InitSystemMessage(_temp, null, true, "Back");
+            PopupCanvas.Instance.InitSystemMessage(string.Format("Open {0} first", tankName.ToString()), null, true, "Back");
             return;
         }
         

@@ -35,19 +35,17 @@ public class UIRankRow : MonoBehaviour
         // Only the row whose idx matches the signed-in user gets the highlight colour.
         if(idx == CommonData.UserIdx)
         {            
-            var _highlightColor = highlightColor;
-            rankTxt.color = _highlightColor;
-            tankNameTxt.color = _highlightColor;
-            nameTxt.color = _highlightColor;
-            scoreTxt.color = _highlightColor;
+            rankTxt.color = highlightColor;
+            tankNameTxt.color = highlightColor;
+            nameTxt.color = highlightColor;
+            scoreTxt.color = highlightColor;
         }
         else
         {            
-            var _greyColor = Color.white;
-            rankTxt.color = _greyColor;
-            tankNameTxt.color = _greyColor;
-            nameTxt.color = _greyColor;
-            scoreTxt.color = _greyColor;
+            rankTxt.color = Color.white;
+            tankNameTxt.color = Color.white;
+            nameTxt.color = Color.white;
+            scoreTxt.color = Color.white;
         }
     }
 

@@ -39,8 +39,7 @@ public class UserDataService : MonoBehaviour
 
     public void SetUserData(Action<bool> callBack)
     {
-        Dictionary<string, string> sendMsg = new Dictionary<string, string>();
-        sendMsg = AccumulteUserData();
+        Dictionary<string, string> sendMsg = AccumulteUserData();
         
         {
             string api = string.Format("{0}user/set", base_url);
@@ -90,20 +89,12 @@ public class UserDataService : MonoBehaviour
 
     private TypeOfOS GetOS()
     {
-        TypeOfOS os = TypeOfOS.AOS;
-
-        os = TypeOfOS.AOS;
-
-        return os;
+        return TypeOfOS.AOS;
     }
 
     private string GetSNSID()
     {
-        string resultSnsID = null;
-
-        resultSnsID = GooglePlayGames.PlayGamesPlatform.Instance.localUser.id;
-
-        return resultSnsID;
+        return GooglePlayGames.PlayGamesPlatform.Instance.localUser.id;
     }
 
     //서버로 부터 유저 정보를 받아옴
