@@ -55,7 +55,7 @@ public class ButtonManager : MonoBehaviour {
 		if(userController) {
 			// The new state is flipped from the global CommonData value, not from the tank, so the
 			// two stay in step.
-			bool isOn = (CommonData.isAutoFire ? false : true);
+			bool isOn = !CommonData.isAutoFire;
 			userController.tank.isAutoFire = isOn;
 			CommonData.isAutoFire = isOn;
 			sgm.SetAutoFireButton();

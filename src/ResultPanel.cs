@@ -94,7 +94,7 @@ public class ResultPanel : MonoBehaviour {
 	
 	// 승리 시에 재료를 얻는 작업
 	private void SetWinMaterial() {
-		bool isWin = (gameStatus == GameStatus.Win ? true : false);
+		bool isWin = gameStatus == GameStatus.Win;
 		int metal1 = 0;
 		int metal2 = 0;
 		CommonFunction.GetMaterialBySingleLevel(CommonData.curSelectedSingleLevel, isWin, out metal1, out metal2);

@@ -155,7 +155,7 @@ public class TankControllerMulti : TankController
 			mapMaker.isActive = true;
 		}
 		
-		bool isActive = (isHide ? false : true);
+		bool isActive = !isHide;
 		for(int i = 0; i < tankComponents.Length; i++) {
 			tankComponents[i].gameObject.SetActive(isActive);
 		}
