@@ -133,23 +133,16 @@ public class MultiWaitingRoomPanel : Photon.MonoBehaviour
                 ShowDebug("시작해도 됨 시간 : " + (440 - GetServerTime()));
                 playButtonObject.SetActive(true);
                 var rooms = PhotonNetwork.GetRoomList();
-                if (rooms.Length == 0)
+                waitingCountText.text = "Let's Play";
+                // Only rooms whose "map" property matches the chosen map update the text, and
+                // if several match, the last one wins.
+                for (int i = 0, len = rooms.Length; i < len; i++)
                 {
-                    waitingCountText.text = "Let's Play";
-                }
-                else
-                {
-                    waitingCountText.text = "Let's Play";
-                    // Only rooms whose "map" property matches the chosen map update the text, and
-                    // if several match, the last one wins.
-                    for (int i = 0, len = rooms.Length; i < len; i++)
-                    {
-                        var room = rooms[i];
-                        var roomMap = (MultiPlayGameMap) room.CustomProperties["map"];
-                        if (roomMap == CommonData.multiPlayGameMap)
-                            waitingCountText.text = string.Format("{0} Players are playing now", room.PlayerCount,
-                                room.MaxPlayers);
-                    }
+                    var room = rooms[i];
+                    var roomMap = (MultiPlayGameMap) room.CustomProperties["map"];
+                    if (roomMap == CommonData.multiPlayGameMap)
+                        waitingCountText.text = string.Format("{0} Players are playing now", room.PlayerCount,
+                            room.MaxPlayers);
                 }
             }
             else
